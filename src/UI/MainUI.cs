@@ -1,6 +1,5 @@
 using DominoStars.Localization;
 using DominoStars.Masters;
-using DominoStars.Theme;
 using DG.Tweening;
 using System.Collections;
 using TMPro;

@@ -1,7 +1,7 @@
 using System.Runtime.Serialization;
 using UnityEngine;
 
-namespace Utils
+namespace DominoStars.Utils
 {
     /// <summary>
     /// A helper class needed for saving and loading the game.
