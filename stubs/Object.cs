@@ -227,6 +227,11 @@ namespace UnityEngine
             return _components.OfType<T>().FirstOrDefault();
         }
 
+        public T[] GetComponents<T>()
+        {
+            return _components.OfType<T>().ToArray();
+        }
+
         /// <summary>
         /// Looks at this object whatever its state, then depth first at the active children.
         /// </summary>
