@@ -220,7 +220,8 @@ namespace Host
             }
 
             var image = o.GetComponent<Image>();
-            var sprite = image != null ? image.sprite : o.GetComponentInChildren<SpriteRenderer>()?.sprite;
+            var renderer = o.GetComponent<DominoTile>() != null ? o.GetComponentInChildren<SpriteRenderer>() : o.GetComponent<SpriteRenderer>();
+            var sprite = image != null ? image.sprite : renderer?.sprite;
             if (sprite != null)
             {
                 line.Append(" sprite=").Append(sprite.name);
@@ -229,7 +230,7 @@ namespace Host
             {
                 line.Append(" (faded)");
             }
-            if (o.GetComponentInChildren<SpriteRenderer>() != null)
+            if (renderer != null)
             {
                 var p = o.transform.position;
                 line.Append(string.Format(CultureInfo.InvariantCulture, " at ({0:0.0#}, {1:0.0#}) turned {2:0}", p.x, p.y, o.transform.rotation.ZAngle));

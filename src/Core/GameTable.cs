@@ -97,6 +97,9 @@ namespace DominoStars.Core
             _opponentPassed = false;
             
             SaveRoundValues();
+            // The new round's empty line is saved too, so a game continued before its first tile
+            // is played does not meet the last round's line or none.
+            (_isDrawGame ? GameMaster.Instance.DrawGameState : GameMaster.Instance.BlockGameState).SetLineOfPlayData(lineOfPlay.LineOfPlayData);
             SoundMaster.Instance.PlayRoundStart();
 
             var playerMostPips = playerHand.GetMostTilePips();
