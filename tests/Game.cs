@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -56,24 +57,53 @@ namespace Tests
         /// <summary>
         /// Pips of the tiles in the player's hand, from the sprites shown there.
         /// </summary>
-        public (string name, int a, int b)[] Hand() => Enumerable.Range(1, 21).Select(i => "PlayerDomino" + i)
-            .Select(n => (n, m: Regex.Match(Line(n) ?? "", @"tile (\d)-(\d)")))
-            .Where(t => t.m.Success).Select(t => (t.n, int.Parse(t.m.Groups[1].Value), int.Parse(t.m.Groups[2].Value))).ToArray();
+        public (string name, int a, int b)[] Hand() => Regex.Matches(Look(), @"(PlayerDomino\d+) \[button(?: off)?\] sprite=pack\d tile (\d)-(\d)")
+            .Select(m => (m.Groups[1].Value, int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value))).ToArray();
 
         /// <summary>
-        /// Makes the player's next move: the next round, a fitting tile, a boneyard draw, or the
-        /// left end; otherwise lets time pass.
+        /// The one component of that type in the scene.
+        /// </summary>
+        public static T Component<T>() => Engine.Roots.SelectMany(Scene.All).Select(o => o.GetComponent<T>()).First(c => c != null);
+
+        /// <summary>
+        /// The tiles on the table: pips, position and turn, from the look output.
+        /// </summary>
+        public (string pips, float x, float y, int turn)[] Table() => Regex.Matches(Look(), @"DominoTile\(Clone\) sprite=pack\d tile (\d-\d) at \((-?[\d.]+), (-?[\d.]+)\) turned (-?\d+)")
+            .Select(m => (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[4].Value))).ToArray();
+
+        /// <summary>
+        /// Makes the player's next move: the next round, a fitting tile, the left end or a
+        /// boneyard draw; otherwise lets time pass.
         /// </summary>
         public void Move()
         {
-            var options = new[] { "btnNextRound", "btnClose", "leftIndicator", "btnContinue" }
-                .Concat(Enumerable.Range(1, 21).Select(i => "PlayerDomino" + i));
-            if (options.Any(TryClick))
+            var clickable = Look().Split('\n').Where(l => l.Contains("[button]")).Select(l => l.Trim().Split(' ')[0]).ToList();
+            foreach (var name in new[] { "btnNextRound", "btnClose", "leftIndicator", "btnContinue" }.Concat(clickable.Where(n => n.StartsWith("PlayerDomino"))))
             {
-                return;
+                if (clickable.Contains(name) && TryClick(name))
+                {
+                    return;
+                }
             }
             // A drawn tile is let fly to the hand before the next draw.
-            Wait(Enumerable.Range(1, 14).Any(i => TryClick("BoneyardDomino" + i)) ? 0.3f : 0.5f);
+            var draw = clickable.FirstOrDefault(n => n.StartsWith("BoneyardDomino"));
+            Wait(draw != null && TryClick(draw) ? 0.3f : 0.5f);
+        }
+
+        /// <summary>
+        /// Plays on until the condition holds; fails when it never does.
+        /// </summary>
+        public void PlayUntil(Func<bool> condition, int moves = 3000)
+        {
+            for (var i = 0; i < moves; i++)
+            {
+                if (condition())
+                {
+                    return;
+                }
+                Move();
+            }
+            Assert.Fail("the game never came there");
         }
 
         public void Dispose()
