@@ -23,6 +23,7 @@ namespace Tests
             var table = first.Table().OrderBy(t => t.pips).ToList();
             var opponent = Game.Component<OpponentHand>().GetAllTiles().Select(t => $"{t.Pips1}-{t.Pips2}").OrderBy(p => p).ToList();
             var boneyard = Game.Component<BoneyardPopup>().VisibleDominoes();
+            var scores = (first.Text("txtPlayerScore"), first.Text("txtOpponentScore"));
 
             var saved = SaveSystem.LoadData<SaveGame>("SensitiveData").blockGameState;
             Assert.Equal(hand, saved.GetTilesInPlayerHand().Select(t => $"{t.Pips1}-{t.Pips2}").OrderBy(p => p));
@@ -31,7 +32,7 @@ namespace Tests
 
             using var second = new Game(first.SaveFolder);
             second.ToMenu();
-            Assert.Equal("Round 1", second.Text("txtBlockRound"));
+            Assert.Equal($"Round {saved.CurrentRound}", second.Text("txtBlockRound"));
             second.Click("btnStartBlock");
             Assert.NotNull(second.Line("continueGamePopup"));
             second.Click("btnContinue");
@@ -40,7 +41,7 @@ namespace Tests
             Assert.Equal(table, second.Table().OrderBy(t => t.pips));
             Assert.Equal(opponent, Game.Component<OpponentHand>().GetAllTiles().Select(t => $"{t.Pips1}-{t.Pips2}").OrderBy(p => p));
             Assert.Equal(boneyard, Game.Component<BoneyardPopup>().VisibleDominoes());
-            Assert.Equal("0", second.Text("txtPlayerScore"));
+            Assert.Equal(scores, (second.Text("txtPlayerScore"), second.Text("txtOpponentScore")));
             Assert.NotNull(second.Line("messagePlayerName"));
             Assert.Contains("[button]", second.Line("btnPause"));
 
