@@ -55,6 +55,29 @@ namespace Tests
         }
 
         [Fact]
+        public void GameSavedBeforeItsFirstTileContinuesWithAnEmptyLine()
+        {
+            using var first = new Game();
+            first.ToMenu();
+            first.Click("btnStartBlock");
+            while (first.Line("messagePlayerName") == null)
+            {
+                first.Run("key escape");
+                first.Click("pausePopup/btnRestart");
+                first.Click("confirmRestartPopup/btnYes");
+            }
+
+            using var second = new Game(first.SaveFolder);
+            second.ToMenu();
+            second.Click("btnStartBlock");
+            second.Click("btnContinue");
+            var tile = second.Hand().First();
+            second.Click(tile.name);
+            second.Wait(1);
+            Assert.Equal(($"{tile.a}-{tile.b}", 0f, 0f), second.Table().Select(t => (t.pips, t.x, t.y)).Single());
+        }
+
+        [Fact]
         public void BlockTutorialPlaysItsScriptThenWaitsForTheHintsContinue()
         {
             using var game = new Game();
