@@ -72,15 +72,15 @@ namespace Tests
             .Select(m => (m.Groups[1].Value, float.Parse(m.Groups[2].Value, CultureInfo.InvariantCulture), float.Parse(m.Groups[3].Value, CultureInfo.InvariantCulture), int.Parse(m.Groups[4].Value))).ToArray();
 
         /// <summary>
-        /// Makes the player's next move: the next round, a fitting tile, the left end or a
-        /// boneyard draw; otherwise lets time pass.
+        /// Makes the player's next move: the next round or game, a fitting tile, the left end or
+        /// a boneyard draw; otherwise lets time pass.
         /// </summary>
         public void Move()
         {
             var clickable = Look().Split('\n').Where(l => l.Contains("[button]")).Select(l => l.Trim().Split(' ')[0]).ToList();
-            foreach (var name in new[] { "btnNextRound", "btnClose", "leftIndicator", "btnContinue" }.Concat(clickable.Where(n => n.StartsWith("PlayerDomino"))))
+            foreach (var name in new[] { "btnNextRound", "roundResultsPopup/btnRestart", "btnClose", "leftIndicator", "btnContinue" }.Concat(clickable.Where(n => n.StartsWith("PlayerDomino"))))
             {
-                if (clickable.Contains(name) && TryClick(name))
+                if (clickable.Contains(name.Split('/').Last()) && TryClick(name))
                 {
                     return;
                 }

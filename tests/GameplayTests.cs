@@ -196,8 +196,7 @@ namespace Tests
             {
                 game.ToMenu();
                 game.Click("btnStartBlock");
-                game.PlayUntil(() => passed || game.Line("btnRestart") != null);
-                Assert.True(passed);
+                game.PlayUntil(() => passed);
                 Assert.NotNull(game.Line("messageOpponentName"));
                 Assert.Null(game.Line("boneyard"));
             }

@@ -60,7 +60,7 @@ namespace Tests
             using var first = new Game();
             first.ToMenu();
             first.Click("btnStartBlock");
-            while (first.Line("messagePlayerName") == null)
+            for (var deal = 0; deal < 100 && first.Line("messagePlayerName") == null; deal++)
             {
                 first.Run("key escape");
                 first.Click("pausePopup/btnRestart");
