@@ -65,13 +65,12 @@ namespace Host
         /// </summary>
         public static List<GameObject> Shown()
         {
-            var roots = Engine.Roots.ToList();
             var shown = new List<GameObject>();
             if (Scene.GameplayCanvas.activeInHierarchy)
             {
                 shown.AddRange(Scene.All(Scene.Table.gameObject).Where(IsShown));
             }
-            foreach (var canvas in roots.SelectMany(Scene.All).Where(o => o.GetComponent<Canvas>() != null))
+            foreach (var canvas in Engine.Roots.SelectMany(Scene.All).Where(o => o.GetComponent<Canvas>() != null))
             {
                 var objects = Scene.All(canvas).Where(IsShown).ToList();
                 if (objects.Count > 1)
@@ -86,12 +85,14 @@ namespace Host
         /// Finds the one shown object of that name, or of PARENT/NAME; null with the reason why
         /// not.
         /// </summary>
-        public static GameObject Find(string path, out string why)
+        public static GameObject Find(string path, out string why) => Find(Shown(), path, out why);
+
+        private static GameObject Find(List<GameObject> shown, string path, out string why)
         {
             var parts = path.Split('/');
             var name = parts.Last();
             var parent = parts.Length > 1 ? parts[parts.Length - 2] : null;
-            var found = Shown().Where(o => o.name == name && (parent == null || o.transform.parent?.gameObject.name == parent)).ToList();
+            var found = shown.Where(o => o.name == name && (parent == null || o.transform.parent?.gameObject.name == parent)).ToList();
             why = null;
             if (found.Count == 1)
             {
@@ -111,7 +112,8 @@ namespace Host
 
         private static string Click(string path)
         {
-            var target = Find(path, out var why);
+            var shown = Shown();
+            var target = Find(shown, path, out var why);
             if (target == null)
             {
                 return why;
@@ -127,7 +129,7 @@ namespace Host
             {
                 return $"{path} is not interactable";
             }
-            if (IsBlocked(target))
+            if (IsBlocked(target, shown))
             {
                 return $"{path} is covered by a popup";
             }
@@ -150,9 +152,8 @@ namespace Host
         /// <summary>
         /// An active interaction blocker drawn over the object catches its clicks.
         /// </summary>
-        private static bool IsBlocked(GameObject target)
+        private static bool IsBlocked(GameObject target, List<GameObject> shown)
         {
-            var shown = Shown();
             var index = shown.IndexOf(target);
             return shown.Skip(index + 1).Any(o => o.GetComponent<InteractionBlocker>() != null && !IsUnder(target, o));
         }
@@ -182,11 +183,12 @@ namespace Host
         {
             var text = new StringBuilder();
             var shown = Shown();
+            var shownSet = new HashSet<GameObject>(shown);
             foreach (var o in shown)
             {
                 // Each canvas and the table start a block, named with their parent.
                 var depth = 0;
-                for (var t = o.transform.parent; t != null && shown.Contains(t.gameObject); t = t.parent)
+                for (var t = o.transform.parent; t != null && shownSet.Contains(t.gameObject); t = t.parent)
                 {
                     depth++;
                 }

@@ -55,10 +55,11 @@ namespace Tests
         public void ToMenu() => Wait(10);
 
         /// <summary>
-        /// Pips of the tiles in the player's hand, from the sprites shown there.
+        /// Pips of the tiles in the player's hand, from the sprites shown there, and whether each
+        /// can be clicked.
         /// </summary>
-        public (string name, int a, int b)[] Hand() => Regex.Matches(Look(), @"(PlayerDomino\d+) \[button(?: off)?\] sprite=pack\d tile (\d)-(\d)")
-            .Select(m => (m.Groups[1].Value, int.Parse(m.Groups[2].Value), int.Parse(m.Groups[3].Value))).ToArray();
+        public (string name, int a, int b, bool on)[] Hand() => Regex.Matches(Look(), @"(PlayerDomino\d+) \[button( off)?\] sprite=pack\d tile (\d)-(\d)")
+            .Select(m => (m.Groups[1].Value, int.Parse(m.Groups[3].Value), int.Parse(m.Groups[4].Value), !m.Groups[2].Success)).ToArray();
 
         /// <summary>
         /// The one component of that type in the scene.

@@ -48,7 +48,7 @@ namespace Tests
             game.Click("btnClose");
             var playerStarts = hand.Max(t => t.a + t.b) >= opponent.Max(t => t.Pips1 + t.Pips2);
             Assert.Equal(playerStarts, game.Line("messagePlayerName") != null);
-            Assert.Equal(playerStarts, game.Hand().All(t => game.Line(t.name).Contains("[button]")));
+            Assert.Equal(playerStarts, game.Hand().All(t => t.on));
         }
 
         [Fact]
@@ -62,7 +62,7 @@ namespace Tests
             game.Wait(3);
             Assert.Equal(("6-6", 0f, 0f, 0), game.Table().Single());
             // Only 3-6 fits the 6-6 opening, at either end.
-            Assert.Equal(new[] { "PlayerDomino3" }, game.Hand().Where(t => game.Line(t.name).Contains("[button]")).Select(t => t.name));
+            Assert.Equal(new[] { "PlayerDomino3" }, game.Hand().Where(t => t.on).Select(t => t.name));
             Assert.Equal("PlayerDomino1 is not interactable", game.Run("click PlayerDomino1"));
             game.Click("PlayerDomino3");
             Assert.Contains("at (-1.5, 0.0) turned 90", game.Line("leftIndicator"));
@@ -91,8 +91,8 @@ namespace Tests
             using var game = new Game();
             game.ToMenu();
             game.Click("btnStartBlock");
-            game.PlayUntil(() => game.Table().Length > 0 && game.Line("messagePlayerName") != null && game.Hand().Any(t => game.Line(t.name).Contains("[button]")));
-            game.Click(game.Hand().First(t => game.Line(t.name).Contains("[button]")).name);
+            game.PlayUntil(() => game.Table().Length > 0 && game.Line("messagePlayerName") != null && game.Hand().Any(t => t.on));
+            game.Click(game.Hand().First(t => t.on).name);
             game.TryClick("leftIndicator");
             game.Wait(1);
             if (game.Hand().Length == 0)
@@ -159,7 +159,7 @@ namespace Tests
             game.Click("btnDrawTutorial");
             game.PlayUntil(() => game.Line("boneyard") != null);
             Assert.NotNull(game.Line("tutorialHintDrawPopup"));
-            Assert.All(game.Hand(), t => Assert.Contains("[button off]", game.Line(t.name)));
+            Assert.All(game.Hand(), t => Assert.False(t.on));
             var boneyard = Game.Component<BoneyardPopup>();
             Assert.Equal(14, boneyard.VisibleDominoes());
             Assert.Contains("sprite=pack1 tile back", game.Line("BoneyardDomino1"));
@@ -174,7 +174,7 @@ namespace Tests
                 Assert.Equal(5 + drawn, game.Hand().Length);
                 var fits = game.Hand().Any(t => Fits(t.a, t.b, Line()));
                 Assert.Equal(!fits, game.Line("boneyard") != null);
-                Assert.Equal(fits, game.Hand().Any(t => game.Line(t.name).Contains("[button]")));
+                Assert.Equal(fits, game.Hand().Any(t => t.on));
             }
         }
 

@@ -80,7 +80,7 @@ namespace Tests
             };
             Continue(game, tile + " 0-0", "2-2", new[] { Invariant($"3-4 {x} {y} {(column > 0 ? 0 : 90)}"), Invariant($"6-6 {other.Position.x} 0 0") }, line);
 
-            Assert.Contains("[button off]", game.Line(game.Hand().Single(t => t.a == 0).name));
+            Assert.False(game.Hand().Single(t => t.a == 0).on);
             game.Click(game.Hand().Single(t => t.a != 0).name);
             game.Wait(1);
             var placed = game.Table().Single(t => t.pips == tile);

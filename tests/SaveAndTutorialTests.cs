@@ -18,7 +18,7 @@ namespace Tests
             first.ToMenu();
             first.Click("btnStartBlock");
             // The player's turn, before the player moves: its start saved the game.
-            first.PlayUntil(() => first.Table().Length > 1 && first.Hand().Any(t => first.Line(t.name).Contains("[button]")) && first.Line("roundResultsPopup") == null);
+            first.PlayUntil(() => first.Table().Length > 1 && first.Hand().Any(t => t.on) && first.Line("roundResultsPopup") == null);
             var hand = first.Hand().Select(t => $"{t.a}-{t.b}").OrderBy(p => p).ToList();
             var table = first.Table().OrderBy(t => t.pips).ToList();
             var opponent = Game.Component<OpponentHand>().GetAllTiles().Select(t => $"{t.Pips1}-{t.Pips2}").OrderBy(p => p).ToList();
