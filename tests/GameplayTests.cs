@@ -303,6 +303,14 @@ namespace Tests
             game.Wait(1);
             Assert.Equal(coins.ToString(), game.Text("txtCoins"));
             Assert.Null(game.Line("txtDrawRound"));
+
+            using var again = new Game(game.SaveFolder);
+            again.ToMenu();
+            Assert.Equal(coins.ToString(), again.Text("txtCoins"));
+            Assert.Null(again.Line("txtDrawRound"));
+            again.Click("btnStartDraw");
+            Assert.Null(again.Line("continueGamePopup"));
+            Assert.NotNull(again.Line("gameStartPopup"));
         }
 
         [Fact]

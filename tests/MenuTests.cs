@@ -116,19 +116,25 @@ namespace Tests
             Assert.NotNull(game.Find("Pack2/selectedGO"));
             Assert.Null(game.Find("Pack1/selectedGO"));
 
-            game.Click("Pack1");
-            game.Wait(1);
-            Assert.NotNull(game.Find("Pack1/selectedGO"));
-            game.Click("Pack2");
-            game.Click("btnBack");
-            game.Click("btnStartDraw");
-            Assert.All(game.Hand(), t => Assert.Contains("sprite=pack2 tile", game.Line(t.name)));
-            game.PlayUntil(() => game.Line("btnPause [button]") != null);
+            // The bought pack is saved as the one in use; another owned pack is saved at the next save.
+            using var bought = new Game(game.SaveFolder);
+            bought.ToMenu();
+            Assert.Equal("50", bought.Text("txtCoins"));
+            Assert.Contains("sprite=pack2 background", bought.Line("background"));
+            bought.Click("btnShop");
+            bought.Wait(1);
+            Assert.NotNull(bought.Find("Pack2/selectedGO"));
+            bought.Click("Pack1");
+            bought.Wait(1);
+            Assert.NotNull(bought.Find("Pack1/selectedGO"));
+            bought.Click("btnBack");
+            bought.Click("btnStartDraw");
+            Assert.All(bought.Hand(), t => Assert.Contains("sprite=pack1 tile", bought.Line(t.name)));
+            bought.PlayUntil(() => bought.Line("btnPause [button]") != null);
 
             using var again = new Game(game.SaveFolder);
             again.ToMenu();
-            Assert.Equal("50", again.Text("txtCoins"));
-            Assert.Contains("sprite=pack2 background", again.Line("background"));
+            Assert.Contains("sprite=pack1 background", again.Line("background"));
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 using System.Linq;
 using DominoStars.Core;
+using DominoStars.Masters;
 using DominoStars.Save;
 using DominoStars.UI;
 using Xunit;
@@ -75,6 +76,39 @@ namespace Tests
             second.Click(tile.name);
             second.Wait(1);
             Assert.Equal(($"{tile.a}-{tile.b}", 0f, 0f), second.Table().Select(t => (t.pips, t.x, t.y)).Single());
+        }
+
+        [Theory]
+        [InlineData("Block")]
+        [InlineData("Draw")]
+        public void TutorialLeavesTheSavedGameAndItsScoresAlone(string kind)
+        {
+            using var game = new Game();
+            game.ToMenu();
+            game.Click("btnStart" + kind);
+            var state = kind == "Draw" ? GameMaster.Instance.DrawGameState : GameMaster.Instance.BlockGameState;
+            game.PlayUntil(() => state.CurrentRound == 2 && game.Table().Length > 1 && game.Hand().Any(t => t.on) && game.Line("roundResultsPopup") == null);
+            game.Wait(1);
+            var hand = game.Hand().Select(t => (t.a, t.b)).OrderBy(t => t).ToList();
+            var table = game.Table().OrderBy(t => t.pips).ToList();
+            var scores = (game.Text("txtPlayerScore"), game.Text("txtOpponentScore"));
+            game.Click("btnPause");
+            game.Click("pausePopup/btnMenu");
+
+            game.Click("btnTutorial");
+            game.Click($"btn{kind}Tutorial");
+            Assert.Equal(("0", "0"), (game.Text("txtPlayerScore"), game.Text("txtOpponentScore")));
+            // Block: past the player's first tile; Draw: past a draw from the boneyard at the hint.
+            game.PlayUntil(() => (kind == "Block" ? game.Table().Length >= 3 : game.Table().Length >= 5 && game.Hand().Length > 5) && game.TryClick("btnPause"));
+            game.Click("pausePopup/btnMenu");
+
+            game.Click("btnStart" + kind);
+            game.Click("btnContinue");
+            game.Wait(1);
+            Assert.Equal(hand, game.Hand().Select(t => (t.a, t.b)).OrderBy(t => t));
+            Assert.Equal(table, game.Table().OrderBy(t => t.pips));
+            Assert.Equal(scores, (game.Text("txtPlayerScore"), game.Text("txtOpponentScore")));
+            Assert.NotNull(game.Line("messagePlayerName"));
         }
 
         [Fact]

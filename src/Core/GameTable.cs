@@ -163,6 +163,7 @@ namespace DominoStars.Core
             _currentRound = 0;
             _playerScore = 0;
             _opponentScore = 0;
+            UIMaster.Instance.UpdateScores(_playerScore, _opponentScore);
             
             UIMaster.Instance.ShowGameStartPopup();
 
@@ -659,9 +660,9 @@ namespace DominoStars.Core
                 // gives 160 coins, and a shutout pays 1000 instead.
                 var coinsEarned = 200 - _opponentScore;
                 if (_opponentScore == 0) coinsEarned = 1000;
+                GameMaster.Instance.ClearGameState(_isDrawGame);
                 GameMaster.Instance.AddPlayerCoins(coinsEarned);
                 roundResults.CoinsEarned = coinsEarned;
-                GameMaster.Instance.ClearGameState(_isDrawGame);
             }
             else if (_opponentScore >= 100)
             {
@@ -669,9 +670,9 @@ namespace DominoStars.Core
                 // Losing still pays coins equal to the player's own score. For example, a player
                 // on 55 gets 55 coins.
                 var coinsEarned = _playerScore;
+                GameMaster.Instance.ClearGameState(_isDrawGame);
                 GameMaster.Instance.AddPlayerCoins(coinsEarned);
                 roundResults.CoinsEarned = coinsEarned;
-                GameMaster.Instance.ClearGameState(_isDrawGame);
             }
 
             // The tutorial result replaces the winner shown, but any coins and state clearing
@@ -764,6 +765,7 @@ namespace DominoStars.Core
 
         private void SaveTurn(bool isPlayerTurn)
         {
+            if (_isTutorialGame) return;
             if (_isDrawGame)
                 GameMaster.Instance.DrawGameState.SetPlayerTurn(isPlayerTurn);
             else
@@ -772,6 +774,7 @@ namespace DominoStars.Core
         
         private void SavePlayerTile(DominoTile playerTile)
         {
+            if (_isTutorialGame) return;
             if (_isDrawGame)
                 GameMaster.Instance.DrawGameState.SetDominoTileToPlayerHand(playerTile.Pips1, playerTile.Pips2);
             else
@@ -780,6 +783,7 @@ namespace DominoStars.Core
         
         private void SaveOpponentTile(DominoTile opponentTile)
         {
+            if (_isTutorialGame) return;
             if (_isDrawGame)
                 GameMaster.Instance.DrawGameState.SetDominoTileToOpponentHand(opponentTile.Pips1, opponentTile.Pips2);
             else
@@ -800,6 +804,7 @@ namespace DominoStars.Core
         /// </summary>
         public void SaveLineOfPlayTile(LineOfPlayData lopData, int pips1, int pips2, Vector3 position, Quaternion rotation)
         {
+            if (_isTutorialGame) return;
             if (_isDrawGame)
             {
                 GameMaster.Instance.DrawGameState.SetDominoTileToLineOfPlay(pips1, pips2, position, rotation);

@@ -151,10 +151,9 @@ namespace DominoStars.Masters
             PlayerCoins -= price;
             UIMaster.Instance.UpdateCoins(PlayerCoins);
 
-            // Saved before switching packs, so the stored lastUsedPackId is still the old pack
-            // until the next save.
-            SaveTheGame();
+            // Switched before saving, so the stored lastUsedPackId is the bought pack.
             SetCurrentDominoPack(packId);
+            SaveTheGame();
         }        
 
         public void SetCurrentDominoPack(int id)
