@@ -344,6 +344,7 @@ namespace Tests
             Assert.NotNull(game.Line("btnInfoBlock"));
 
             game.Click("btnClose");
+            game.PlayUntil(() => game.Line("btnPause [button]") != null);
             game.Run("key escape");
             game.Click("pausePopup/btnMenu");
             Assert.NotNull(game.Line("btnStartBlock"));

@@ -129,7 +129,7 @@ namespace Tests
                     Assert.NotNull(game.Line("messagePlayerName"));
                     return;
                 }
-                game.Run("key escape");
+                game.PlayUntil(() => game.TryClick("btnPause"));
                 game.Click("pausePopup/btnRestart");
                 game.Click("confirmRestartPopup/btnYes");
             }

@@ -63,7 +63,7 @@ namespace Tests
             first.Click("btnStartBlock");
             for (var deal = 0; deal < 100 && first.Line("messagePlayerName") == null; deal++)
             {
-                first.Run("key escape");
+                first.PlayUntil(() => first.TryClick("btnPause"));
                 first.Click("pausePopup/btnRestart");
                 first.Click("confirmRestartPopup/btnYes");
             }

@@ -79,9 +79,10 @@ namespace DominoStars.Core
                     }
 
                     break;
-                // Here a double follows a single and stands across the line, so the straight moves
-                // use the horizontal-to-vertical or vertical-to-horizontal offsets while the turns
-                // use the same-orientation ones; the pairing is the reverse of single to single.
+                // The first type names the new tile: here a single follows a double that stands
+                // across the line, so the straight moves use the horizontal-to-vertical or
+                // vertical-to-horizontal offsets while the turns use the same-orientation ones; the
+                // pairing is the reverse of single to single.
                 case TileTypeToTileType.SingleToDouble:
                     switch (tileToTileDirection)
                     {
@@ -127,8 +128,8 @@ namespace DominoStars.Core
                     }
 
                     break;
-                // A single leaving a crosswise double lines up with it again, so straight moves
-                // use vertical-to-horizontal or horizontal-to-vertical and turns use the
+                // A double following a single stands across the line, so straight moves use
+                // vertical-to-horizontal or horizontal-to-vertical and turns use the
                 // same-orientation offsets.
                 case TileTypeToTileType.DoubleToSingle:
                     switch (tileToTileDirection)

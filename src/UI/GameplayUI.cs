@@ -104,8 +104,8 @@ namespace DominoStars.UI
         private void Update()
         {
             // On Android the back button arrives as Escape. It opens the pause popup only while
-            // the gameplay UI is shown.
-            if (_isGameplayUIVisible && Input.GetKeyDown(KeyCode.Escape))
+            // the gameplay UI is shown and the pause button is on (the player's turn).
+            if (_isGameplayUIVisible && btnPause.interactable && Input.GetKeyDown(KeyCode.Escape))
             {
                 PauseButton_Click();
             }
